@@ -103,7 +103,7 @@ static class Program
         var stump = SceneController.Stump.transform;
         Console.WriteLine("stump " + Angle(stump.rotation * new Vector3(0, 0, 1)) + ": " + string.Join(", ",
             stump.Cast<Transform>().Where(c => c.tag != "CakePiece").Select(c => c.tag + " " + Angle(c.position - stump.position))));
-        var icons = SceneController.KnifeIcon.Where(i => i != null).ToList();
+        var icons = GameObject.Find("[UI] Game").transform.Cast<Transform>().Where(t => t.name == "KnifeIcon(Clone)").Select(t => t.GetComponent<Image>()).ToList();
         int white = icons.Count(i => i.color == Color.white);
         var knife = SceneController.Knife;
         Console.WriteLine("knife icons: " + white + " white, " + (icons.Count - white) + " grey; knife "
