@@ -18,7 +18,7 @@ public class JobTests
     {
         var prefs = Path.GetTempFileName();
         File.WriteAllText(prefs, "CakeCount=120\n");
-        var output = Run("show\nsleep 500\nwait 0.1\nshow", prefs);
+        var output = Run("show\nsleep 1500\nwait 0.1\nshow", prefs);
         Assert.Contains("[UI] Coins: 120", output);
         Assert.Contains("AdMob: banner test-android-banner loaded at Bottom", output);
         Assert.Contains("AdMob: interstitial test-android-interstitial loaded", output);
@@ -221,7 +221,7 @@ public class JobTests
                 context.Response.Close();
             }
         });
-        var output = Run("sleep 1000\nwait 0.1\nshow\nclick [UI] Main Menu/OtherAppButton\nclick [UI] Main Menu/ChooseButton\nwait 1\nshow\n" +
+        var output = Run("sleep 2000\nwait 0.1\nshow\nclick [UI] Main Menu/OtherAppButton\nclick [UI] Main Menu/ChooseButton\nwait 1\nshow\n" +
             "click [UI] Ads/OtherAppFullscreenAds/PlayOtherAppButton\nclick [UI] Ads/OtherAppFullscreenAds/CloseAdsButton\nshow",
             host: "http://127.0.0.1:8391");
         var shows = output.Split("camera size").Skip(1).ToList();

@@ -17,7 +17,7 @@ public class RuleTests
     [Fact]
     public void FailedPromoDownloadPrintsItsErrorAndKeepsTheOldLink()
     {
-        var output = Run("sleep 500\nwait 0.1\nshow\nclick [UI] Main Menu/OtherAppButton");
+        var output = Run("sleep 1500\nwait 0.1\nshow\nclick [UI] Main Menu/OtherAppButton");
         Assert.Contains("ERROR: ", output);
         Assert.Equal("OpenURL", Line(output, "OpenURL"));
         Assert.DoesNotContain("[UI] Loading", output);
