@@ -25,7 +25,11 @@ static class Program
         PlayerLoop.Frame(FrameTime);
         string line;
         while ((line = Console.ReadLine()) != null)
-            if (line.Trim().Length > 0) Run(line.Trim());
+            if (line.Trim().Length > 0)
+            {
+                Run(line.Trim());
+                GoogleMobileAds.Api.InterstitialAd.CloseShown();
+            }
     }
 
     static void Run(string line)

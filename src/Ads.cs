@@ -52,9 +52,9 @@ public class Ads : MonoBehaviour
 		if (Interstitial.IsLoaded())
 		{
 			Interstitial.Show();
-			// Preloads the next interstitial right after showing, so a later call finds one
+			// Requests the next interstitial once the shown one is closed, so a later call finds one
 			// loading or ready.
-			RequestInterstitial();
+			Interstitial.OnAdClosed += (sender, args) => RequestInterstitial();
 		}
 	}
 

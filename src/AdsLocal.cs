@@ -149,11 +149,11 @@ public class AdsLocal : MonoBehaviour
     {
         Texture2D texture = new Texture2D(width, height);
         WWW www = new WWW(url);
-        if (saveTo == Icon)
+        if (image != OtherAppFullscreenAds)
         {
             wwwI = www;
         }
-        else if (saveTo == Banner)
+        else
         {
             wwwB = www;
         }
@@ -162,12 +162,12 @@ public class AdsLocal : MonoBehaviour
         www.Dispose();
         www = null;
         image.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
-        if (saveTo == Banner)
+        if (image == OtherAppFullscreenAds)
         {
             Banner = image.sprite;
             AdsLoaded_Banner = true;
         }
-        else if (saveTo == Icon)
+        else
         {
             Icon = image.sprite;
             AdsLoaded_Icon = true;

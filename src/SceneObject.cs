@@ -43,6 +43,7 @@ using UnityEngine;
 				// knife.
 				prefab.transform.DOMoveZ (prefab.transform.position.z + 0.2f, 0);
 				yield return new WaitForSeconds (lifeTime);
+				Destroy(prefab.GetComponent < MeshRenderer > ().material);
 				Destroy(prefab);
 			}
 	}

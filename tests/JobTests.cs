@@ -237,6 +237,7 @@ public class JobTests
     {
         var output = Run(GameOver + "\nclick [UI] GameOver/HomeButton");
         Assert.Equal(3, Count(output, "AdMob: interstitial shown"));
+        Assert.Equal(3, Count(output, "AdMob: interstitial closed"));
         Assert.Equal(4, Count(output, "AdMob: interstitial test-android-interstitial loaded"));
     }
 

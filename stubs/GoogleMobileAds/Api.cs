@@ -1,4 +1,5 @@
-// Stand-in for the Google Mobile Ads SDK: loading succeeds at once and each call prints one line.
+// Stand-in for the Google Mobile Ads SDK: loading succeeds at once, each call prints one line, and a shown
+// interstitial stays on screen until the host closes it.
 using System;
 using UnityEngine;
 
@@ -33,8 +34,11 @@ namespace GoogleMobileAds.Api
 
     public class InterstitialAd
     {
+        static InterstitialAd onScreen;
         readonly string adUnitId;
         bool loaded;
+
+        public event EventHandler<EventArgs> OnAdClosed;
 
         public InterstitialAd(string adUnitId) => this.adUnitId = adUnitId;
 
@@ -49,10 +53,25 @@ namespace GoogleMobileAds.Api
         public void Show()
         {
             loaded = false;
+            onScreen = this;
             Debug.Log("AdMob: interstitial shown");
         }
 
-        public void Destroy() => Debug.Log("AdMob: interstitial destroyed");
+        public void Destroy()
+        {
+            Debug.Log("AdMob: interstitial destroyed" + (onScreen == this ? " on screen" : ""));
+            if (onScreen == this) onScreen = null;
+        }
+
+        // The viewer closes the interstitial on screen, if one is; the host calls this after each command.
+        public static void CloseShown()
+        {
+            var ad = onScreen;
+            if (ad == null) return;
+            onScreen = null;
+            Debug.Log("AdMob: interstitial closed");
+            ad.OnAdClosed?.Invoke(ad, EventArgs.Empty);
+        }
     }
 
     public class AdFailedToLoadEventArgs : EventArgs { }
