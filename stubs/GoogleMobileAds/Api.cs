@@ -59,7 +59,7 @@ namespace GoogleMobileAds.Api
 
         public void Destroy()
         {
-            Debug.Log("AdMob: interstitial destroyed" + (onScreen == this ? " on screen" : ""));
+            Debug.Log("AdMob: interstitial destroyed");
             if (onScreen == this) onScreen = null;
         }
 
