@@ -202,47 +202,47 @@ public class SceneController : MonoBehaviour
 			prefab.GetComponent <Image> ().rectTransform.localPosition = KnifeIconPos + new Vector3 (0, i * 67, 0);
 			KnifeIcon[i] = prefab.GetComponent <Image> ();
 		}
-		int AppleCountMin = 0, AppleCountMax = 0, KnifeCountMin = 0, KnifeCountMax = 0;
+		int KnifeCountMin = 0, KnifeCountMax = 0, AppleCountMin = 0, AppleCountMax = 0;
 		if (Stage == 1) 
-		{AppleCountMin = 0;
-		AppleCountMax = 0;
-		KnifeCountMin = 0;
+		{KnifeCountMin = 0;
 		KnifeCountMax = 0;
+		AppleCountMin = 0;
+		AppleCountMax = 0;
 		}
 		
 		else if (Stage < 6) 
 		{
-			AppleCountMin = Stage / 2;
-			AppleCountMax = Stage / 2 + 1;
 			KnifeCountMin = Stage / 2;
 			KnifeCountMax = Stage / 2 + 1;
+			AppleCountMin = Stage / 2;
+			AppleCountMax = Stage / 2 + 1;
 		} 
 		else if (Stage < 11) 
 			{
-				AppleCountMin = Stage / 2;
-				AppleCountMax = Stage / 2 + 1;
-				KnifeCountMin = Stage / 2 - 1;
-				KnifeCountMax = Stage / 2;
+				KnifeCountMin = Stage / 2;
+				KnifeCountMax = Stage / 2 + 1;
+				AppleCountMin = Stage / 2 - 1;
+				AppleCountMax = Stage / 2;
 			} 
 			else if (Stage < 15) 	
 			{
-				AppleCountMin = Stage / 2;
-				AppleCountMax = Stage / 2 + 1;
-				KnifeCountMin = Stage / 2 - 2;
-				KnifeCountMax = Stage / 2 - 1;
+				KnifeCountMin = Stage / 2;
+				KnifeCountMax = Stage / 2 + 1;
+				AppleCountMin = Stage / 2 - 2;
+				AppleCountMax = Stage / 2 - 1;
 			} 
 			else if (Stage < 17) 	
 			{
-				AppleCountMin = 7;
-				KnifeCountMin = 6;
-				AppleCountMax = 8;
-				KnifeCountMax = 7;
+				KnifeCountMin = 7;
+				AppleCountMin = 6;
+				KnifeCountMax = 8;
+				AppleCountMax = 7;
 			} else if (Stage > 16) 	
 			{
-				AppleCountMin = 8;
-				KnifeCountMin = 7;
-				AppleCountMax = 8;
-				KnifeCountMax = 7;
+				KnifeCountMin = 8;
+				AppleCountMin = 7;
+				KnifeCountMax = 8;
+				AppleCountMax = 7;
 			}
 			
 			// The first stage reuses the knife and stump already in the scene; later stages
@@ -262,31 +262,31 @@ public class SceneController : MonoBehaviour
 				{Stump.GetComponent<Animator>().enabled = false;}
 				
 			// Upper bounds are exclusive in the integer Random.Range, hence the +1.
-			int AppleCountRandom = UnityEngine.Random.Range (AppleCountMin, AppleCountMax+1);
 			int KnifeCountRandom = UnityEngine.Random.Range (KnifeCountMin, KnifeCountMax+1);
+			int AppleCountRandom = UnityEngine.Random.Range (AppleCountMin, AppleCountMax+1);
 			// Shared by both loops, so apples and stuck knives all keep at least 20 degrees apart.
 			IList<int> Angles = new List<int> ();
 			RandomCake ();
 			
 			// Integer Random.Range excludes 20, so stuck knives use skins 1 to 19.
 			int KnifeTextureRandom = UnityEngine.Random.Range(1, 20);
-			while (AppleCountRandom > 0) 
-			{Vector3 CoordinateApple = StumpPosition + (1.57f * PolarAngle (ChooseRandomAngle (Angles, 20)));
-				GameObject prefabApple = Instantiate (Resources.Load ("Knife1"), CoordinateApple, 
-					                         Quaternion.Euler (AngleBetweenPoints (StumpPosition, CoordinateApple), -90, 90)) as GameObject;
-				prefabApple.transform.SetParent (Stump.transform);
-				prefabApple.GetComponent<Animator>().enabled = false;
-				prefabApple.GetComponent <MeshRenderer> ().material.SetTexture ("_MainTex", 
+			while (KnifeCountRandom > 0) 
+			{Vector3 CoordinateKnife = StumpPosition + (1.57f * PolarAngle (ChooseRandomAngle (Angles, 20)));
+				GameObject prefabKnife = Instantiate (Resources.Load ("Knife1"), CoordinateKnife, 
+					                         Quaternion.Euler (AngleBetweenPoints (StumpPosition, CoordinateKnife), -90, 90)) as GameObject;
+				prefabKnife.transform.SetParent (Stump.transform);
+				prefabKnife.GetComponent<Animator>().enabled = false;
+				prefabKnife.GetComponent <MeshRenderer> ().material.SetTexture ("_MainTex", 
 					Resources.Load ("Icons/knife"+KnifeTextureRandom, typeof(Texture)) as Texture);
 				
-				AppleCountRandom--;
-			}
-			while (KnifeCountRandom > 0) 
-			{Vector3 CoordinateKnife = StumpPosition + (1.9f * PolarAngle (ChooseRandomAngle (Angles, 20)));
-				GameObject prefabKnife = Instantiate (Resources.Load ("Apple"), CoordinateKnife, 
-					                         Quaternion.Euler (AngleBetweenPoints (StumpPosition, CoordinateKnife) + 180, -90, 90)) as GameObject;
-				prefabKnife.transform.SetParent (Stump.transform);
 				KnifeCountRandom--;
+			}
+			while (AppleCountRandom > 0) 
+			{Vector3 CoordinateApple = StumpPosition + (1.9f * PolarAngle (ChooseRandomAngle (Angles, 20)));
+				GameObject prefabApple = Instantiate (Resources.Load ("Apple"), CoordinateApple, 
+					                         Quaternion.Euler (AngleBetweenPoints (StumpPosition, CoordinateApple) + 180, -90, 90)) as GameObject;
+				prefabApple.transform.SetParent (Stump.transform);
+				AppleCountRandom--;
 			}
 		}
 		
