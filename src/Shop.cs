@@ -147,21 +147,21 @@ public class Shop : MonoBehaviour {
     /// </summary>
     public static void UnlockRandomKnife() {
         int i = 0;
-        List<int> newKnives = new List<int>();
-        newKnives.Add(0);
+        List<int> unlockedKnives = new List<int>();
+        unlockedKnives.Add(0);
         for (int j = 1; j < 20; j++) {
             if (KnifeEnabled[j] == true) {
-                newKnives.Add(j);
+                unlockedKnives.Add(j);
             }
         }
-        if (newKnives.Count == 20) {
+        if (unlockedKnives.Count == 20) {
           return;
         }
         do {
             // The int overload excludes the upper bound, so this yields 1 to 19. The loop ends
             // because the check above guarantees at least one free index.
             i = Random.Range(1,20);
-        } while (newKnives.Contains(i));
+        } while (unlockedKnives.Contains(i));
         KnifeEnabled[i] = true;
         PriceText[i].enabled = false;
         KnifeIcon[i].GetComponent<Image>().color = Color.white;
