@@ -346,7 +346,7 @@ public class SceneController : MonoBehaviour
 	    /// Z.
 	    /// </summary>
 	    public static Vector3 PolarAngle (float Angle) 
-		{return new Vector3 (Mathf.Sin(Angle*Mathf.Deg2Rad)*1, Mathf.Cos(Angle*Mathf.Deg2Rad)*1, 0.02f);}
+		{return new Vector3 (Mathf.Sin(Angle*Mathf.Deg2Rad), Mathf.Cos(Angle*Mathf.Deg2Rad), 0.02f);}
 		
 		/// <summary>
 		/// Gives the Z rotation that points an object at b toward a, mirrored below the stump

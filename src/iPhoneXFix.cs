@@ -23,8 +23,7 @@ public class iPhoneXFix : MonoBehaviour
             ScoreShadowMain.transform.DOLocalMoveY(ScoreShadowMain.transform.localPosition.y - 60, 0);
             CloseIcon.transform.DOLocalMoveY(CloseIcon.transform.localPosition.y - 262, 0);
 
-            GameObject[] UI = new GameObject[13];
-            UI = GameObject.FindGameObjectsWithTag("MovingUI");
+            GameObject[] UI = GameObject.FindGameObjectsWithTag("MovingUI");
             // Shifts 13 MovingUI-tagged objects down 110 units each.
             for (int i = 0; i < 13; i++)
             {
